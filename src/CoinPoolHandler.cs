@@ -64,7 +64,7 @@ public class CoinPoolHandler : MonoBehaviour
                 float rightBound = gm.rightWall.transform.position.x - gm.propBounds;
 
                 float randomx = Random.Range(leftBound, rightBound);
-                int rand_index = Random.Range(0, count - 1);
+                int rand_index = Random.Range(0, count);
 
                 GameObject go = transform.GetChild(rand_index).gameObject;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Holds the fields for a frame-rate label; OnGUI draws nothing.
+/// Shows the frame rate in a label, smoothed over the last frames.
 /// </summary>
 public class FPSDisplay : MonoBehaviour
 {
@@ -12,5 +12,7 @@ public class FPSDisplay : MonoBehaviour
 
     private void OnGUI()
     {
+        deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
+        txtLabel.text = Mathf.RoundToInt(1f / deltaTime) + " FPS";
     }
 }

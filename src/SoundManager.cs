@@ -54,11 +54,11 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Always waits 0.8s and plays at volume 0.2; the delay argument is not used.
+    /// Waits delay seconds and plays at volume 0.2.
     /// </summary>
     public IEnumerator PlayOneShotWithDelay(AudioClip clip, float delay, AudioSource source)
     {
-        yield return new WaitForSeconds(0.8f);   
+        yield return new WaitForSeconds(delay);
         Debug.Log("delay passed!");
         source.PlayOneShot(clip, 0.2f);
     }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using UnityEngine.Rendering;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

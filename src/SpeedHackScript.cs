@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 public class SpeedHackScript : MonoBehaviour

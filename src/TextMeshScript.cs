@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 
 public class TextMeshScript : MonoBehaviour
 {
@@ -10,9 +9,7 @@ public class TextMeshScript : MonoBehaviour
     void Start()
     {
         txtmesh = GetComponent<Text>();
-        // Resources.Load takes the path without the file extension, so the ".txt" in this name is
-        // treated as part of the path.
-        TextAsset t= Resources.Load("rulestxt.txt") as TextAsset;
+        TextAsset t= Resources.Load("rulestxt") as TextAsset;
         Debug.Log(t.ToString());
         txtmesh.text = t.text;
     }
