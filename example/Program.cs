@@ -72,11 +72,12 @@ public static class Program
                 Run(seconds);
                 break;
             case "click" when go != null:
+                // The click lands in the next frame, once the scene's scripts have started.
+                Run(Frame);
                 Button button = go.GetComponent<Button>();
                 if (button == null) Print(arg + " is not a button");
                 else if (!go.activeInHierarchy) Print(arg + " is hidden and cannot be clicked");
                 else button.onClick.Invoke();
-                Run(Frame);
                 break;
             case "hold" when (arg.StartsWith("left ") || arg.StartsWith("right ")) && float.TryParse(arg.Split(' ')[1], out float held):
                 EngineHost.Touch(new Vector3(Screen.width * (arg.StartsWith("left") ? 0.25f : 0.75f), Screen.height * 0.25f));
@@ -148,6 +149,7 @@ public static class Program
     static string Value(object v) => v switch
     {
         null => "none",
+        Material m => m.name + " offset " + m.mainTextureOffset,
         UnityEngine.Object o => Name(o),
         string s => s,
         IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Select(Value)) + "]",

@@ -130,7 +130,7 @@ public static class Scenes
             "btnExit", Btn("btnExit", menu.transform), "btnRules", Btn("btnRules", over.transform),
             "btnSoundOnOff", btnSound, "btnExitAgreements", Btn("btnExitAgreements", agreements.transform),
             "txtCurrentScore", score, "txtTimer", timer, "ns", gui.AddComponent<NativeShare>(), "healthBar", healthBar,
-            "imgsoundOFF", Art("sound off"), "imgsoundON", Art("sound on"), "panelGameOver", over, "panelRuntimeGUI", runtime,
+            "imgsoundOFF", Art("soundOFF"), "imgsoundON", Art("soundON"), "panelGameOver", over, "panelRuntimeGUI", runtime,
             "panelInstagram", insta, "panelMenu", menu, "panelTutorLeft", panels[0], "panelTutorRight", panels[1],
             "imgHandLeft", handLeft, "imgHandRight", handRight, "panelAgreements", agreements, "panelHeal", panels[2]);
 
@@ -217,7 +217,7 @@ public static class Scenes
         Add<RocketTellanor3D>(target, "_raketa", rocket.transform, "_button", button.transform,
             "_portal", new[] { Particles("Portal 1"), Particles("Portal 2") }, "_fire", Particles("Fire"), "_smoke", Particles("Smoke"),
             "_clickEff", Particles("Click Effect"), "_buttonEffect", Make("Button Effect", target.transform),
-            "imgsoundOFF", Art("sound off"), "imgsoundON", Art("sound on"), "_aPrep", Clip("prep"), "_aLaunch", Clip("launch"),
+            "imgsoundOFF", Art("soundOFF"), "imgsoundON", Art("soundON"), "_aPrep", Clip("prep"), "_aLaunch", Clip("launch"),
             "_aButton", Clip("button"), "_aWaitForPress", Clip("wait for press"), "_aPress", Clip("press"),
             "_arMaskLayer", mask, "_btnClose", Btn("btnClose", null), "btnSoundOnOff", Add<Button>(sound));
     }
