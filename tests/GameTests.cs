@@ -124,7 +124,7 @@ public class JobTests
     [Fact]
     public void Steering()
     {
-        string o = Play(Main, "hold right 0.5", "show Player", "click btnStart", "wait 5", "hold right 0.5", "show Player", "wait 0.1", "show Player",
+        string o = Play("seed 1", Main, "hold right 0.5", "show Player", "click btnStart", "wait 5", "hold right 0.5", "show Player", "wait 0.1", "show Player",
             "hold right 2", "show Player", "hold left 0.5", "show Player", "hold left 3", "show Player");
         string[] p = Shows(o, "Player").ToArray();
         Assert.Equal(0, Vec(p[0])[0]);
@@ -219,7 +219,7 @@ public class JobTests
     }
 
     /// <summary>Three hits through the inspector's getHit, as the props' hits call it.</summary>
-    static readonly string[] ThreeHits = { Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit" };
+    static readonly string[] ThreeHits = { "seed 1", Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit" };
 
     [Fact]
     public void DeathAndGameOver()
@@ -263,7 +263,7 @@ public class JobTests
     [Fact]
     public void Pause()
     {
-        string o = Play(Main, "click btnStart", "wait 6", "click btnMenu", "show panelMenu", "show Player", "wait 1", "show Player",
+        string o = Play("seed 1", Main, "click btnStart", "wait 6", "click btnMenu", "show panelMenu", "show Player", "wait 1", "show Player",
             "click btnContinue", "show panelMenu", "wait 1", "show Player", "click btnMenu", "click btnExit", "wait 0.1");
         string[] p = Shows(o, "Player").ToArray();
         Assert.True(Active(Shows(o, "panelMenu")[0]));
@@ -340,5 +340,90 @@ public class JobTests
         Assert.EndsWith("the game quit\n", o);
         Assert.DoesNotContain("Player:", o);
         Assert.DoesNotContain("quit", Play(Main, "wait 10"));
+    }
+}
+
+/// <summary>The rules the jobs rest on.</summary>
+public class RuleTests
+{
+    const string Main = "load Scenes/MainScene";
+
+    [Fact]
+    public void ShieldBlocksHitsAndHolesAndRestoresTheSpeedFromBeforeTheFirstOfTwoPickups()
+    {
+        var steps = Timeline(9, 55);
+        int first = steps.FindIndex(60, s => s.events.Contains("sound shielded"));
+        int second = steps.FindIndex(first + 1, s => s.events.Contains("sound shielded"));
+        int off = steps.FindIndex(first, s => s.events.Contains("sound shieldoff"));
+        Assert.True(first < second && second < off);
+        Assert.Equal("True", Get(steps[first].player, "shielded"));
+        Assert.Equal(30, Num(steps[second].player, "speed"));
+        int restored = steps.FindIndex(second, s => Num(s.player, "speed") != 30);
+        Assert.True(restored < off);
+        Assert.Equal(Num(steps[first - 1].player, "speed"), Num(steps[restored].player, "speed"));
+        Assert.Equal("False", Get(steps[off].player, "shielded"));
+        var shielded = steps.Where(s => Get(s.player, "shielded") == "True").ToArray();
+        var blocked = shielded.Where(s => s.events.Contains("sound blocked")).ToArray();
+        Assert.Contains(blocked, s => !s.events.Contains("Hole!"));
+        Assert.Contains(blocked, s => s.events.Contains("Hole!\nsound blocked"));
+        Assert.All(blocked.Where(s => s.events.Contains("Hole!")), s => Assert.Equal("False", Get(s.player, "freezed")));
+        Assert.All(shielded, s => Assert.Equal(12, Num(s.player, "health")));
+    }
+
+    [Fact]
+    public void HealingAtFullHealthDoesNothing()
+    {
+        string o = Play(Main, "click btnStart", "wait 6", "send Player addHealth", "wait 0.1", "show Player", "show panelHeal",
+            "send Player getHit", "wait 1", "send Player addHealth", "wait 0.1", "show Player", "show panelHeal");
+        Assert.Equal(12, Num(Shows(o, "Player")[0], "health"));
+        Assert.False(Active(Shows(o, "panelHeal")[0]));
+        Assert.Equal(12, Num(Last(o, "Player"), "health"));
+        Assert.True(Active(Last(o, "panelHeal")));
+    }
+
+    [Fact]
+    public void TheTenthCoinHeals()
+    {
+        var steps = Timeline(2, 80);
+        int heal = steps.FindIndex(s => s.events.Contains("HEAL!"));
+        Assert.Equal(10.2f, Num(steps[heal].player, "coins"), 3);
+        Assert.Equal(9.2f, Num(steps[heal - 1].player, "coins"), 3);
+        Assert.Equal(20.2f, Num(steps[steps.FindIndex(heal + 1, s => s.events.Contains("HEAL!"))].player, "coins"), 3);
+    }
+
+    [Fact]
+    public void TouchesDoNothingWhileFrozen()
+    {
+        string o = Play(Seq(Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit",
+            "hold left 1", "show Player", "wait 2", "hold right 1", "show Player"));
+        Assert.All(Shows(o, "Player"), p => Assert.Equal(0, Vec(p)[0]));
+    }
+
+    [Fact]
+    public void ALowerScoreLeavesTheHighScoreAlone()
+    {
+        string dir = NewDir(), prefs = Path.Combine(dir, "PlayerPrefs.txt");
+        PlayIn(dir, Main, "click btnStart", "wait 20", "send Player getHit", "send Player getHit", "send Player getHit", "wait 2.1");
+        string high = File.ReadAllText(prefs);
+        string o = PlayIn(dir, Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit", "wait 2.1", "show txtFinalScore");
+        Assert.True(int.Parse(Get(Last(o, "txtFinalScore"), "text").Split(' ')[2]) < int.Parse(high.Split('\t')[1]));
+        Assert.Equal(high, File.ReadAllText(prefs));
+    }
+
+    [Fact]
+    public void TheBackKeyTriesItsBranchesInOrder()
+    {
+        string o = Play(Main, "click btnStart", "wait 6", "key Escape", "show panelMenu", "key Escape", "show panelMenu", "show Player",
+            "send Player getHit", "send Player getHit", "send Player getHit", "wait 2.1", "click btnRules", "key Escape", "show panelGameOver",
+            "show panelAgreements", "key Escape", "show btnStart", "show panelGameOver", "key Escape", "wait 0.1");
+        string[] menu = Shows(o, "panelMenu").ToArray();
+        Assert.True(Active(menu[0]));
+        Assert.False(Active(menu[1]));
+        Assert.Equal("False", Get(Last(o, "Player"), "freezed"));
+        Assert.True(Active(Shows(o, "panelGameOver")[0]));
+        Assert.False(Active(Last(o, "panelAgreements")));
+        Assert.True(Active(Last(o, "btnStart")));
+        Assert.False(Active(Last(o, "panelGameOver")));
+        Assert.Matches(@"sound menuMusic \(loop\)\n(.*\n)*sound titleMusic \(loop\)\n(startx.*\n)*load Scenes/TitleScene\n$", o);
     }
 }
