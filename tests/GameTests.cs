@@ -160,6 +160,7 @@ public class JobTests
                 else Assert.InRange(at[0], -2.1f, 2.1f);
             }
         }
+        Assert.Contains(Shows(o, "Meteor").Where(Active).Select(s => Vec(s)), at => at[1] > 6.5f - 13 * (3.5f - at[0]) / 5.5f + 1);
         Assert.Contains("delay passed!\nsound cow", o);
     }
 
