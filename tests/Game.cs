@@ -30,7 +30,8 @@ static class Game
             StandardInputEncoding = new UTF8Encoding(false)
         };
         using Process p = Process.Start(start);
-        p.StandardInput.Write(string.Join("\n", commands) + "\n");
+        // Every run starts from the same seed, so it repeats.
+        p.StandardInput.Write(string.Join("\n", commands.Prepend("seed 1")) + "\n");
         p.StandardInput.Close();
         string output = p.StandardOutput.ReadToEnd();
         p.WaitForExit();

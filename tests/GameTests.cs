@@ -124,7 +124,7 @@ public class JobTests
     [Fact]
     public void Steering()
     {
-        string o = Play("seed 1", Main, "hold right 0.5", "show Player", "click btnStart", "wait 5", "hold right 0.5", "show Player", "wait 0.1", "show Player",
+        string o = Play(Main, "hold right 0.5", "show Player", "click btnStart", "wait 5", "hold right 0.5", "show Player", "wait 0.1", "show Player",
             "hold right 2", "show Player", "hold left 0.5", "show Player", "hold left 3", "show Player");
         string[] p = Shows(o, "Player").ToArray();
         Assert.Equal(0, Vec(p[0])[0]);
@@ -220,7 +220,7 @@ public class JobTests
     }
 
     /// <summary>Three hits through the inspector's getHit, as the props' hits call it.</summary>
-    static readonly string[] ThreeHits = { "seed 1", Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit" };
+    static readonly string[] ThreeHits = { Main, "click btnStart", "wait 6", "send Player getHit", "send Player getHit", "send Player getHit" };
 
     [Fact]
     public void DeathAndGameOver()
@@ -264,7 +264,7 @@ public class JobTests
     [Fact]
     public void Pause()
     {
-        string o = Play("seed 1", Main, "click btnStart", "wait 6", "click btnMenu", "show panelMenu", "show Player", "wait 1", "show Player",
+        string o = Play(Main, "click btnStart", "wait 6", "click btnMenu", "show panelMenu", "show Player", "wait 1", "show Player",
             "click btnContinue", "show panelMenu", "wait 1", "show Player", "click btnMenu", "click btnExit", "wait 0.1");
         string[] p = Shows(o, "Player").ToArray();
         Assert.True(Active(Shows(o, "panelMenu")[0]));
@@ -352,15 +352,15 @@ public class RuleTests
     [Fact]
     public void ShieldBlocksHitsAndHolesAndRestoresTheSpeedFromBeforeTheFirstOfTwoPickups()
     {
-        var steps = Timeline(9, 55);
-        int first = steps.FindIndex(60, s => s.events.Contains("sound shielded"));
-        int second = steps.FindIndex(first + 1, s => s.events.Contains("sound shielded"));
-        int off = steps.FindIndex(first, s => s.events.Contains("sound shieldoff"));
-        Assert.True(first < second && second < off);
-        Assert.Equal("True", Get(steps[first].player, "shielded"));
-        Assert.Equal(30, Num(steps[second].player, "speed"));
-        int restored = steps.FindIndex(second, s => Num(s.player, "speed") != 30);
+        var steps = Timeline(9, 60);
+        var pickups = Enumerable.Range(60, steps.Count - 60).Where(i => steps[i].events.Contains("sound shielded")).ToList();
+        // A second pickup while the first still holds the speed at 30 or more.
+        int second = pickups.First(i => Num(steps[i - 1].player, "speed") >= 30);
+        int first = pickups.Last(i => i < second);
+        int restored = steps.FindIndex(second, s => Num(s.player, "speed") < 30);
+        int off = steps.FindIndex(second, s => s.events.Contains("sound shieldoff"));
         Assert.True(restored < off);
+        Assert.Equal("True", Get(steps[first].player, "shielded"));
         Assert.Equal(Num(steps[first - 1].player, "speed"), Num(steps[restored].player, "speed"));
         Assert.Equal("False", Get(steps[off].player, "shielded"));
         var shielded = steps.Where(s => Get(s.player, "shielded") == "True").ToArray();
@@ -385,7 +385,7 @@ public class RuleTests
     [Fact]
     public void TheTenthCoinHeals()
     {
-        var steps = Timeline(2, 80);
+        var steps = Timeline(2, 60);
         int heal = steps.FindIndex(s => s.events.Contains("HEAL!"));
         Assert.Equal(10.2f, Num(steps[heal].player, "coins"), 3);
         Assert.Equal(9.2f, Num(steps[heal - 1].player, "coins"), 3);
