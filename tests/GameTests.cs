@@ -161,7 +161,9 @@ public class JobTests
             }
         }
         Assert.Contains(Shows(o, "Meteor").Where(Active).Select(s => Vec(s)), at => at[1] > 6.5f - 13 * (3.5f - at[0]) / 5.5f + 1);
-        Assert.Contains("delay passed!\nsound cow", o);
+        // The cow sounds a fifth of the way across, while it is still on the left.
+        string cow = Shows(o.Substring(o.IndexOf("delay passed!\nsound cow")), "Allien")[0];
+        Assert.True(Active(cow) && Vec(cow)[0] < 0);
     }
 
     [Fact]
@@ -181,6 +183,7 @@ public class JobTests
             string[] shows = Shows(o, coin).Skip(1).ToArray();
             Assert.All(shows.Take(48), s => Assert.False(Active(s)));
             int first = Array.FindIndex(shows, Active);
+            Assert.True(first >= 0, coin + " never fell");
             Assert.Contains(shows.Skip(first), s => !Active(s) && Vec(s)[1] == 6.5f);
         }
     }
