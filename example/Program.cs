@@ -94,15 +94,21 @@ public static class Program
                 Run(Frame);
                 break;
             case "track" when arg == "found" || arg == "lost":
-                foreach (TrackableBehaviour t in EngineHost.Objects.Select(o => o.GetComponent<TrackableBehaviour>()).Where(t => t != null))
+                TrackableBehaviour[] targets = EngineHost.Objects.Select(o => o.GetComponent<TrackableBehaviour>()).Where(t => t != null).ToArray();
+                if (targets.Length == 0) Print("no picture is tracked in this scene");
+                foreach (TrackableBehaviour t in targets)
                     t.SetStatus(arg == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NO_POSE);
                 break;
-            case "send" when arg.Contains(' ') && EngineHost.Find(arg.Split(' ')[0]) is GameObject target:
-                string method = arg.Split(' ')[1];
+            case "send" when arg.Contains(' ') && EngineHost.Find(arg.Substring(0, arg.LastIndexOf(' '))) is GameObject target:
+                string method = arg.Substring(arg.LastIndexOf(' ') + 1);
                 MonoBehaviour script = target.GetComponentsInChildren<MonoBehaviour>(true)
                     .FirstOrDefault(b => b.gameObject == target && b.GetType().GetMethod(method, Type.EmptyTypes) != null);
                 if (script == null) Print(target.name + " has no method " + method);
-                else script.GetType().GetMethod(method, Type.EmptyTypes).Invoke(script, null);
+                else
+                {
+                    try { script.GetType().GetMethod(method, Type.EmptyTypes).Invoke(script, null); }
+                    catch (TargetInvocationException e) { Print(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+                }
                 break;
             case "speedhack" when float.TryParse(arg, out float factor):
                 EngineHost.SpeedHack = factor;
