@@ -62,7 +62,7 @@ public static class Program
     {
         if (words.Length == 0) return;
         string arg = words.Length > 1 ? words[1] : "";
-        GameObject go = EngineHost.Find(arg);
+        GameObject go = words[0] is "click" or "tap" or "show" ? EngineHost.Find(arg) : null;
         switch (words[0])
         {
             case "load":
