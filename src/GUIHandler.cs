@@ -374,7 +374,7 @@ public class GUIHandler : MonoBehaviour
     public IEnumerator showToast(GameObject panel, float time, float startDelay)
     {
         yield return new WaitForSeconds(startDelay);
-        Image[] img_arr = panel.GetComponentsInChildren<Image>();
+        Image[] img_arr = panel.GetComponentsInChildren<Image>(true);
         Color[] col_arr = new Color[img_arr.Length];
 
         panel.SetActive(true);

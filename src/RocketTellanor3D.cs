@@ -86,6 +86,7 @@ public class RocketTellanor3D : MonoBehaviour
 
 		_btnClose.onClick.AddListener(() =>
 		{
+			_audio.Stop();
 			SceneManager.LoadScene("Scenes/TitleScene");
 			SoundManager.Instance.musicSource.clip = SoundManager.Instance.titleMusic;
 			SoundManager.Instance.musicSource.Play();
@@ -103,6 +104,7 @@ public class RocketTellanor3D : MonoBehaviour
 	private void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Escape)){
+			_audio.Stop();
 			SceneManager.LoadScene("Scenes/TitleScene");
 			SoundManager.Instance.musicSource.clip = SoundManager.Instance.titleMusic;
 			SoundManager.Instance.musicSource.Play();
@@ -113,7 +115,7 @@ public class RocketTellanor3D : MonoBehaviour
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition); //Мы получаем луч, проходящий через экран там, где было нажатие
 			if (Physics.Raycast(ray, out RaycastHit hit, Mathf.Infinity)) //Если мы сталкиваемся с чем-то, то:
 			{
-				// _isClicked is never cleared, so only the first tap on the button counts.
+				// _isClicked is cleared only by STOP, so one tap counts per show.
 				if (hit.collider.CompareTag("button") && !_isClicked)
 				{
 					_isClicked = true;
@@ -142,6 +144,7 @@ public class RocketTellanor3D : MonoBehaviour
 		// Halts GO or ButtonClick midway; the rocket and button tweens are killed too, because the
 		// smoke shake belongs to no sequence.
 		StopAllCoroutines();
+		_isClicked = false;
 		_audio.Stop();
 		_seqPrep.Kill();
 		_seqFly.Kill();

@@ -155,7 +155,7 @@ namespace DG.Tweening
                 if (t.done || t.paused) continue;
                 t.elapsed += dt;
                 t.Goto(t.elapsed);
-                if (t.elapsed >= t.FullDuration) t.Finish();
+                if (t.elapsed + 1e-4f >= t.FullDuration) t.Finish(); // the same slack as WaitForSeconds
             }
             tweens.RemoveAll(t => t.done);
         }

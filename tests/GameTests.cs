@@ -90,6 +90,13 @@ public class JobTests
         Assert.Equal("soundON", Get(icon[1], "sprite"));
         Assert.Equal(3, Count(o, "load Scenes/TitleScene"));
         Assert.Equal(3, Count(o, "sound titleMusic (loop)"));
+
+        // A tap cut off by losing the picture leaves the button working, and leaving stops the wait sound.
+        o = Play("load Scenes/ARScene", "wait 0.5", "track found", "wait 14", "tap Button", "wait 0.2", "track lost", "track found",
+            "wait 14", "tap Button", "wait 0.6", "load Scenes/ARScene", "wait 0.5", "track found", "wait 14", "click btnClose", "wait 0.1",
+            "show SoundManager", "load Scenes/ARScene", "wait 0.5", "track found", "wait 14", "key Escape", "wait 0.1", "show SoundManager");
+        Assert.Contains("load Scenes/MainScene", o);
+        Assert.All(Shows(o, "SoundManager"), s => Assert.DoesNotContain("clip=wait for press mute=False isPlaying=True", s));
     }
 
     [Fact]
