@@ -107,7 +107,7 @@ public static class Program
                 else
                 {
                     try { script.GetType().GetMethod(method, Type.EmptyTypes).Invoke(script, null); }
-                    catch (TargetInvocationException e) { Print(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+                    catch (TargetInvocationException e) { EngineHost.Report(e.InnerException); }
                 }
                 break;
             case "speedhack" when float.TryParse(arg, out float factor):

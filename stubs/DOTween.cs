@@ -155,7 +155,7 @@ namespace DG.Tweening
                 if (t.done || t.paused) continue;
                 t.elapsed += dt;
                 t.Goto(t.elapsed);
-                if (t.elapsed + 1e-4f >= t.FullDuration) t.Finish(); // the same slack as WaitForSeconds
+                if (t.elapsed + EngineHost.TimeSlack >= t.FullDuration) t.Finish();
             }
             tweens.RemoveAll(t => t.done);
         }
