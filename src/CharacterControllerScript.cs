@@ -44,10 +44,9 @@ public class CharacterControllerScript : MonoBehaviour {
                 float moveHorizontal = Input.GetAxisRaw("Horizontal");
                 float moveVertical = Input.GetAxisRaw("Vertical");
                 float offset = transform.position.z - Camera.main.transform.position.z;
-                // Viewport y 0 is the bottom edge and y 1 the top, at the player's depth, so up
-                // holds the lower limit and bottom the upper.
-                float up = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, offset)).y;
-                float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, offset)).y;
+                // Viewport y 0 is the bottom edge and y 1 the top, at the player's depth.
+                float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, offset)).y;
+                float top = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, offset)).y;
 
                 Vector2 movement = new Vector2(moveHorizontal, moveVertical);
                 // Taps in the top tenth of the screen keep the raw axis input; elsewhere the
@@ -79,12 +78,12 @@ public class CharacterControllerScript : MonoBehaviour {
                     movement.x = 0;
                 }
 
-                if (transform.position.y + rocketbound >= bottom && movement.y == 1)
+                if (transform.position.y + rocketbound >= top && movement.y == 1)
                 {
                     movement.y = 0;
                 }
 
-                if (transform.position.y - rocketbound <= up && movement.y == -1)
+                if (transform.position.y - rocketbound <= bottom && movement.y == -1)
                 {
                     movement.y = 0;
                 }

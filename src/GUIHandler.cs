@@ -379,8 +379,8 @@ public class GUIHandler : MonoBehaviour
 
         panel.SetActive(true);
 
-        Text Txt = panel.GetComponentInChildren<Text>();
-        Color cl = Txt.color;
+        Text txt = panel.GetComponentInChildren<Text>();
+        Color cl = txt.color;
 
         int i = 0;
         foreach (Image item in img_arr)
@@ -391,7 +391,7 @@ public class GUIHandler : MonoBehaviour
             i++;
         }
 
-        Txt.DOFade(0f, time);
+        txt.DOFade(0f, time);
 
         yield return new WaitForSeconds(time);
 
@@ -401,7 +401,7 @@ public class GUIHandler : MonoBehaviour
             item.color = col_arr[i];
             i++;
         }
-        Txt.color = cl;
+        txt.color = cl;
 
         panel.SetActive(false);
     }

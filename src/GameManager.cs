@@ -58,10 +58,10 @@ public class GameManager : MonoBehaviour {
 
         instance.staticObstacleSpd = instance.staticStartSpd;
         // Turns the player sprites back on in case the death sequence hid them.
-        SpriteRenderer[] trs = playerData.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer tr in trs)
+        SpriteRenderer[] renderers = playerData.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer sr in renderers)
         {
-            tr.enabled = true;
+            sr.enabled = true;
         }
         playerData.gameObject.transform.position = playerData.getStartPos();
     }
