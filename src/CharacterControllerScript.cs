@@ -89,7 +89,7 @@ public class CharacterControllerScript : MonoBehaviour {
                 }
                 // The factor of 60 makes speed units per frame at 60 fps: speed 0.1 moves 6 units
                 // per second at any frame rate.
-                cc.Move((movement * speed * (Time.deltaTime * 60)));
+                cc.Move(movement * speed * (Time.deltaTime * 60));
 
             }
             else

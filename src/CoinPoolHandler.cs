@@ -90,7 +90,7 @@ public class CoinPoolHandler : MonoBehaviour
     {
 
         bool flag = false;
-        Vector3 new_pos = new Vector3(0f, 0f, 0f);
+        Vector3 new_pos = Vector3.zero;
 
         // Keeps picking x values until one is more than distance away from prev_position; if the
         // wall gap is too narrow for that, the loop never ends.
@@ -102,7 +102,7 @@ public class CoinPoolHandler : MonoBehaviour
             float randomx = Random.Range(leftBound, rightBound);
             new_pos = new Vector3(randomx, this.transform.position.y, this.transform.position.z);
 
-            if ((Vector3.Distance(prev_position, new_pos)) > distance)
+            if (Vector3.Distance(prev_position, new_pos) > distance)
                 flag = true;
 
         }

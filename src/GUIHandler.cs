@@ -80,8 +80,6 @@ public class GUIHandler : MonoBehaviour
         instance = this;
     }
 
-    private static UnityEngine.Events.UnityAction af;
-
 	// Use this for initialization
 	void Start ()
     {
@@ -249,15 +247,10 @@ public class GUIHandler : MonoBehaviour
         // Player
         PlayerData pd = PlayerData.Instance;
         Animator an = pd.transform.GetComponent<Animator>();
-        GameObject shield = pd.getShieldAura();
 
         // Sound
         SoundManager sm = SoundManager.Instance;
 
-        // Game
-        GameManager gm = GameManager.Instance;
-        // prev_delay is never used afterwards.
-        float prev_delay = gm.curDelay;
         float prev_bgrspd = pd.getSpeed();
 
         // Sounds, animation and game management

@@ -134,17 +134,17 @@ public class ObstaclesAndBonus : MonoBehaviour
 
         // This changes the global DOTween time scale, so every running tween speeds up, not only
         // the player's.
-        while (DG.Tweening.DOTween.timeScale < 10)
+        while (DOTween.timeScale < 10)
         {
-            DG.Tweening.DOTween.timeScale += 1;
+            DOTween.timeScale += 1;
             yield return new WaitForSeconds(acctime/steps);
         }
 
         yield return new WaitForSeconds(2.5f );
 
-        while (DG.Tweening.DOTween.timeScale > 1)
+        while (DOTween.timeScale > 1)
         {
-            DG.Tweening.DOTween.timeScale -= 1;
+            DOTween.timeScale -= 1;
             yield return new WaitForSeconds(acctime / steps);
         }
 
@@ -222,7 +222,7 @@ public class ObstaclesAndBonus : MonoBehaviour
         ParticleSystem ps = coin.GetComponentInChildren<ParticleSystem>();
         ps.Emit(4);
         ps.transform.parent = null;
-        coin.gameObject.SetActive(false);
+        coin.SetActive(false);
         coin.transform.position = coinPool.transform.position;
         coin.transform.DOPause();
 

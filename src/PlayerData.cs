@@ -189,19 +189,18 @@ public class PlayerData : MonoBehaviour
         cph.ResetAll();
         GUIHandler gh = GUIHandler.Instance;
         gh.openGameOverPanel();
-        int highscore = 0;
-        highscore = PlayerPrefs.GetInt("Player Highscore");
+        int highscore = PlayerPrefs.GetInt("Player Highscore");
         int dec_coins = (int)coins;
         // Each whole coin is worth 10 points, e.g. score 1234 with 5 coins gives 1234 + 50 = 1284.
         int rez = (int)score + dec_coins * 10;
-        txtFinalScore.text = "ТЫ НАБРАЛ " + (rez) + " БАЛЛОВ";
+        txtFinalScore.text = "ТЫ НАБРАЛ " + rez + " БАЛЛОВ";
         txtInstaScore.text = "Я НАБРАЛ \n" + rez.ToString() + "\nБАЛЛОВ";
         // The shown value is (rez + 432) * 274 in lowercase hex; large scores overflow int and
         // wrap around.
         int hexValue = (rez + 432) * 274;
 
         txtHex.text = hexValue.ToString("x");
-        if ((int)score + dec_coins * 10> highscore)
+        if (rez > highscore)
         {
             PlayerPrefs.SetInt("Player Highscore", rez);
         }

@@ -23,7 +23,7 @@ public class ScoreManager : MonoBehaviour
         {
             if (!pd.isDead())
             {
-                pd.addScore(Mathf.RoundToInt(1 * pd.getSpeed()));
+                pd.addScore(Mathf.RoundToInt(pd.getSpeed()));
             }
             yield return new WaitForSeconds(0.2f);
         }

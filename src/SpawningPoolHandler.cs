@@ -197,7 +197,7 @@ public class SpawningPoolHandler : MonoBehaviour
         gm = GameManager.Instance;
         Vector3 cur_position;
         bool relocflag = false;
-        cur_position = new Vector3(0f,0f,0f);
+        cur_position = Vector3.zero;
         while (!relocflag)
         {
             float minLim = gm.leftWall.transform.position.x + gm.propBounds;
