@@ -7,8 +7,8 @@ using static Game;
 // The engine is static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of shared/jobs.md, each run from the start as a user runs it.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, each run from the start as a user runs it.</summary>
+public class FeatureTests
 {
     const string Main = "load Scenes/MainScene";
 
@@ -354,7 +354,7 @@ public class JobTests
     }
 }
 
-/// <summary>The rules the jobs rest on.</summary>
+/// <summary>The rules those things rest on.</summary>
 public class RuleTests
 {
     const string Main = "load Scenes/MainScene";
